@@ -27,6 +27,7 @@ bitmap = new Bitmap(size.Width, size.Height);graphics = Graphics.FromImage(bitma
 graphics.DrawImage((Image)image, new Rectangle(0, 0, size.Width, size.Height),
 0, 0, size.Width, size.Height, GraphicsUnit.Pixel, attributes);
 graphics.Dispose();
+attributes.Dispose();
 result = bitmap;
 
 return(result);}

@@ -313,11 +313,12 @@ namespace KeyboardModels {
                 int widthExcess = rect1.Width - image.Width;
                 int heightExcess = rect1.Height - image.Height;
 
-                // When the width has less spare room than the height, the width decides the fit.
+                // When the width has less spare room than the height, in proportion to the
+                // image's size, the width decides the fit.
                 // An oversized image is scaled to the full width with its aspect ratio kept and
                 // centred vertically. Otherwise it is drawn at its own size and centred. Integer
                 // division rounds the offsets down.
-                if( widthExcess < heightExcess ) {
+                if( widthExcess * image.Height < heightExcess * image.Width ) {
                     if( widthExcess <= 0 ) {
                         int h = rect1.Width * image.Height / image.Width;
 
@@ -326,11 +327,11 @@ namespace KeyboardModels {
                     else
                         rect2 = new Rectangle( widthExcess / 2, heightExcess / 2, image.Width, image.Height );
                 }
-                else if( heightExcess < widthExcess ) {
+                else if( heightExcess * image.Width < widthExcess * image.Height ) {
                     // This is the mirror case for height. For example, a 64x64 image on a 107x31
                     // button (rect1 106x30) gives heightExcess -34, so w = 30*64/64 = 30 and rect2
-                    // = (38, 0, 30, 30). If both excesses are equal and not positive, rect2 stays
-                    // rect1 and the image is stretched to fill it.
+                    // = (38, 0, 30, 30). If the image has rect1's proportions and does not fit,
+                    // rect2 stays rect1 and the image is scaled to fill it.
                     if( heightExcess <= 0 ) {
                         int w = rect1.Height * image.Width / image.Height;
 
@@ -388,6 +389,7 @@ namespace KeyboardModels {
                 }
             } finally {
                 b.Dispose();
+                s.Dispose();
             }
         }
 

@@ -191,14 +191,14 @@ namespace OskKeyboard
 
         /// <summary>
         /// Centres the form horizontally and puts its bottom edge at the bottom of the working
-        /// area. For a 1920x1040 area and an 800x300 form, the location is (560, 740).
+        /// area. For a 1920x1040 area at (0, 0) and an 800x300 form, the location is (560, 740).
         /// </summary>
         private void CenterFormOnScreen(object sender, EventArgs e)
         {
             RefreshKeyStates();
             var workingArea = GetScreenWorkingArea(this);
-            SetFormLocation(this, new Point((workingArea.Width - GetControlWidth(this)) / 2,
-                workingArea.Height - GetControlHeight(this)));
+            SetFormLocation(this, new Point(workingArea.X + (workingArea.Width - GetControlWidth(this)) / 2,
+                workingArea.Bottom - GetControlHeight(this)));
         }
 
         /// <summary>

@@ -52,18 +52,20 @@ namespace OskKeyboard.Tests
             AssertNear(Color.FromArgb(255, 199, 131), isChecked.GetPixel(5, button.Height - 2));
         }
 
-        [Fact]
-        public void ButtonScalesALargerBackgroundImageToFit()
+        [Theory]
+        [InlineData(64, 64, 25)]   // 107x31 button: the image goes to (38, 0, 30, 30)
+        [InlineData(200, 100, 15)] // wider than it is tall, yet the height decides: (23, 0, 60, 30)
+        public void ButtonScalesALargerBackgroundImageToFit(int width, int height, int outsideX)
         {
-            var image = new Bitmap(64, 64);
+            var image = new Bitmap(width, height);
             using (var g = Graphics.FromImage(image))
                 g.Clear(Color.Red);
-            var button = new GradientButton { BackgroundImage = image }; // 107x31: the image goes to (38, 0, 30, 30)
+            var button = new GradientButton { BackgroundImage = image };
 
             var drawn = Draw(button);
 
             AssertNear(Color.Red, drawn.GetPixel(53, 15));
-            Assert.NotEqual(Color.Red.ToArgb(), drawn.GetPixel(25, 15).ToArgb());
+            Assert.NotEqual(Color.Red.ToArgb(), drawn.GetPixel(outsideX, 15).ToArgb());
         }
 
         [Fact]
