@@ -67,7 +67,7 @@ internal static void ClearKey(object attributes)
 
 internal static object GetIdentityMatrix()
 {
-return UprZtUp0yY();
+return CreateIdentityMatrix();
 }
 
 internal static void ApplyMatrixToAttributes(object attributes, object matrix)

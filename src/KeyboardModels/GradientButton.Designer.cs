@@ -1,6 +1,6 @@
 namespace KeyboardModels {
     partial class GradientButton {
         // The constructor's first call; the button needs nothing before its own settings.
-        static void DV6qmkBKNbuRQJVymoT( object e ) { }
+        static void InitializeComponent( object button ) { }
     }
 }

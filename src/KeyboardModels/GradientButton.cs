@@ -25,7 +25,7 @@ namespace KeyboardModels {
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         public GradientButton() {
-            DV6qmkBKNbuRQJVymoT( this );
+            InitializeComponent( this );
             Size = new Size( 107, 31 );
 
             pressedColor = MakeColor( 255, 240, 197 );
