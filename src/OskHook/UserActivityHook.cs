@@ -18,7 +18,7 @@ namespace OskHook
         public event MouseEventHandler MouseActivity;
 
         // The delegates are kept in fields so that they live as long as the hooks that call them.
-        private readonly ArrayHelper.HookProc keyboardProc, mouseProc;
+        private readonly NativeMethods.HookProc keyboardProc, mouseProc;
         private IntPtr keyboardHook, mouseHook;
 
         public UserActivityHook()
@@ -30,14 +30,14 @@ namespace OskHook
         public void Start()
         {
             var module = Marshal.GetHINSTANCE(typeof(UserActivityHook).Module);
-            keyboardHook = ArrayHelper.SetWindowsHookEx(KeyboardHookId, keyboardProc, module, 0);
-            mouseHook = ArrayHelper.SetWindowsHookEx(MouseHookId, mouseProc, module, 0);
+            keyboardHook = NativeMethods.SetWindowsHookEx(KeyboardHookId, keyboardProc, module, 0);
+            mouseHook = NativeMethods.SetWindowsHookEx(MouseHookId, mouseProc, module, 0);
         }
 
         public void Stop()
         {
-            ArrayHelper.UnhookWindowsHookEx(keyboardHook);
-            ArrayHelper.UnhookWindowsHookEx(mouseHook);
+            NativeMethods.UnhookWindowsHookEx(keyboardHook);
+            NativeMethods.UnhookWindowsHookEx(mouseHook);
             keyboardHook = mouseHook = IntPtr.Zero;
         }
 
@@ -54,7 +54,7 @@ namespace OskHook
                 else if (message == 0x101 || message == 0x105)
                     KeyUp?.Invoke(this, args);
             }
-            return ArrayHelper.CallNextHookEx(keyboardHook, code, wParam, lParam);
+            return NativeMethods.CallNextHookEx(keyboardHook, code, wParam, lParam);
         }
 
         private IntPtr MouseHookProc(int code, IntPtr wParam, IntPtr lParam)
@@ -71,7 +71,7 @@ namespace OskHook
                 MouseActivity?.Invoke(this, new MouseEventArgs(button, clicks,
                     Marshal.ReadInt32(lParam), Marshal.ReadInt32(lParam, 4), delta));
             }
-            return ArrayHelper.CallNextHookEx(mouseHook, code, wParam, lParam);
+            return NativeMethods.CallNextHookEx(mouseHook, code, wParam, lParam);
         }
     }
 }

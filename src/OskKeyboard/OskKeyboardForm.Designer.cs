@@ -215,7 +215,7 @@ namespace OskKeyboard
         {
             foreach (var group in CachedKeysByCode)
                 foreach (var key in group.Value)
-                    key.IsChecked = ArrayHelper.GetAsyncKeyState(group.Key) < 0;
+                    key.IsChecked = NativeMethods.GetAsyncKeyState(group.Key) < 0;
         }
 
         /// <summary>Queues the key-up record of the key, in the same form as SendKeyCode.</summary>
@@ -225,8 +225,8 @@ namespace OskKeyboard
             inputs[0].Type = 1;
             inputs[0].Keyboard.VirtualKey = key0;
             inputs[0].Keyboard.Flags = KeyCodeTable.Code2;
-            inputs[0].Keyboard.ExtraInfo = ArrayHelper.GetMessageExtraInfo();
-            if (ArrayHelper.SendInput((uint)inputs.Length, inputs, Marshal.SizeOf(inputs[0])) < inputs.Length)
+            inputs[0].Keyboard.ExtraInfo = NativeMethods.GetMessageExtraInfo();
+            if (NativeMethods.SendInput((uint)inputs.Length, inputs, Marshal.SizeOf(inputs[0])) < inputs.Length)
                 LogInfoMessage(string.Concat("SendInput failed: ", Marshal.GetLastWin32Error().ToString()));
         }
 

@@ -270,11 +270,11 @@ namespace OskKeyboard
             inputs[0].Type = 1;
             inputs[0].Keyboard.VirtualKey = key0;
             inputs[0].Keyboard.ExtraInfo =
-                ArrayHelper.GetMessageExtraInfo();
+                NativeMethods.GetMessageExtraInfo();
              // SendInput returns how many records it inserted, so any count below the array length
              // counts as a failure. The size passed must match the native INPUT size or nothing is
              // sent.
-             if (ArrayHelper.SendInput((uint) inputs.Length, inputs,
+             if (NativeMethods.SendInput((uint) inputs.Length, inputs,
                       Marshal.SizeOf(inputs[0])) < inputs.Length)
              {
                  LogInfoMessage(string.Concat("SendInput failed: ", Marshal.GetLastWin32Error().ToString()));

@@ -27,7 +27,7 @@ namespace OskKeyboard.Tests
 
         internal static uint Send(params InputEvent[] inputs)
         {
-            return ArrayHelper.SendInput((uint)inputs.Length, inputs, Marshal.SizeOf(inputs[0]));
+            return NativeMethods.SendInput((uint)inputs.Length, inputs, Marshal.SizeOf(inputs[0]));
         }
 
         /// <summary>Runs the action under a hook of its own and returns the events it raised.</summary>

@@ -6,7 +6,7 @@ namespace OskKeyboard
     /// <summary>
     /// The user32 input functions that the keyboard form and the activity hook call.
     /// </summary>
-    internal static class ArrayHelper
+    internal static class NativeMethods
     {
         internal delegate IntPtr HookProc(int code, IntPtr wParam, IntPtr lParam);
 
