@@ -18,7 +18,7 @@ namespace KeyboardModels {
 
         bool isHighlighted, isChecked, showFocusRectangle;
 
-        short borderWidth;
+        short keyCode;
 
         static readonly object CheckChangedEventKey;
         
@@ -52,15 +52,15 @@ namespace KeyboardModels {
         }
 
         [Category( "Data" )]
-        public short BorderWidth {
+        public short KeyCode {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get {
-                return borderWidth;
+                return keyCode;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
-                borderWidth = value;
+                keyCode = value;
             }
         }
 

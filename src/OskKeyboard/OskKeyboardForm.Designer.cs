@@ -21,7 +21,7 @@ namespace OskKeyboard
             ActivateMessage = 0x21; // WM_MOUSEACTIVATE
 
             KeyGroups.Clear();
-            CachedKeysByCode.Clear();
+            ToggleKeysByCode.Clear();
             nextKeyLeft = nextKeyTop = ButtonMargin;
             KeyButton1 = AddKey("Esc", KeyCodeTable.Code27);
             KeyButton2 = AddKey("F1", KeyCodeTable.Code112);
@@ -108,7 +108,7 @@ namespace OskKeyboard
             KeyButton77 = AddKey("Down", KeyCodeTable.Code40);
             KeyButton78 = AddKey("Right", KeyCodeTable.Code39);
             foreach (var key in new[] { KeyButton55, KeyButton66, KeyButton67, KeyButton68, KeyButton69, KeyButton71, KeyButton72, KeyButton74 })
-                AddToGroup(CachedKeysByCode, key);
+                AddToGroup(ToggleKeysByCode, key);
 
             ClientSize = new Size(KeyButton66.Right + ButtonMargin, KeyButton78.Bottom + ButtonMargin);
             StartPosition = FormStartPosition.Manual;
@@ -127,10 +127,10 @@ namespace OskKeyboard
         private GradientButton AddKey(string caption, int code, float width = 1f)
         {
             var key = new GradientButton();
-            key.BorderWidth = (short)code;
+            key.KeyCode = (short)code;
             key.Text = KeyLabels.TryGetValue(((Keys)code).ToString(), out var label) ? label : caption;
             key.Bounds = new Rectangle(nextKeyLeft, nextKeyTop, (int)(width * (ButtonSize + ButtonMargin)) - ButtonMargin, ButtonSize);
-            key.Click += HandleUserActivity;
+            key.Click += HandleKeyClick;
             nextKeyLeft = key.Right + ButtonMargin;
             Controls.Add(key);
             AddToGroup(KeyGroups, key);
@@ -145,8 +145,8 @@ namespace OskKeyboard
 
         private static void AddToGroup(IDictionary<short, IList<GradientButton>> groups, GradientButton key)
         {
-            if (!groups.TryGetValue(key.BorderWidth, out var keys))
-                groups.Add(key.BorderWidth, keys = new List<GradientButton>());
+            if (!groups.TryGetValue(key.KeyCode, out var keys))
+                groups.Add(key.KeyCode, keys = new List<GradientButton>());
             keys.Add(key);
         }
 
@@ -171,10 +171,10 @@ namespace OskKeyboard
             base.WndProc(ref m);
         }
 
-        private static void InitializeKeyHook()
+        private static void InitializeKeyGroups()
         {
             KeyGroups = new Dictionary<short, IList<GradientButton>>();
-            CachedKeysByCode = new Dictionary<short, IList<GradientButton>>();
+            ToggleKeysByCode = new Dictionary<short, IList<GradientButton>>();
         }
 
         // The hidden strings are not decoded here: each id stands for itself.
@@ -213,17 +213,17 @@ namespace OskKeyboard
 
         private void RefreshKeyStates()
         {
-            foreach (var group in CachedKeysByCode)
+            foreach (var group in ToggleKeysByCode)
                 foreach (var key in group.Value)
                     key.IsChecked = NativeMethods.GetAsyncKeyState(group.Key) < 0;
         }
 
-        /// <summary>Queues the key-up record of the key, in the same form as SendKeyCode.</summary>
-        private void SendKey(short key0)
+        /// <summary>Queues the key-up record of the key, in the same form as SendKeyDown.</summary>
+        private void SendKeyUp(short keyCode)
         {
             var inputs = new InputEvent[1];
             inputs[0].Type = 1;
-            inputs[0].Keyboard.VirtualKey = key0;
+            inputs[0].Keyboard.VirtualKey = keyCode;
             inputs[0].Keyboard.Flags = KeyCodeTable.Code2;
             inputs[0].Keyboard.ExtraInfo = NativeMethods.GetMessageExtraInfo();
             if (NativeMethods.SendInput((uint)inputs.Length, inputs, Marshal.SizeOf(inputs[0])) < inputs.Length)
@@ -232,8 +232,8 @@ namespace OskKeyboard
 
         private void RaiseFormClosing(object sender, CancelEventArgs e) => base.OnClosing(e);
 
-        private static bool IsFlagSet(GradientButton key) => key.IsChecked;
-        private static short GetStateShort(GradientButton key) => key.BorderWidth;
+        private static bool IsKeyHeld(GradientButton key) => key.IsChecked;
+        private static short GetKeyCode(GradientButton key) => key.KeyCode;
         private static void LogInfoMessage(string message) => Log.LogInfo(message);
         private static Rectangle GetScreenWorkingArea(Form form) => Screen.FromControl(form).WorkingArea;
         private static void SetFormLocation(Form form, Point location) => form.Location = location;

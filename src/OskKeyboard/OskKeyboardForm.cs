@@ -30,7 +30,7 @@ namespace OskKeyboard
         /// every list must hold at least one button.
         /// </summary>
         private static IDictionary<short, IList<GradientButton>>
-            CachedKeysByCode;
+            ToggleKeysByCode;
 
         private readonly int ButtonSize ;
         private readonly int ActivateMessage ;
@@ -128,7 +128,7 @@ namespace OskKeyboard
         /// </summary>
         static OskKeyboardForm()
         {
-            InitializeKeyHook();
+            InitializeKeyGroups();
 
             CharacterMap = new Dictionary<string, string>();
             CharacterMap.Add((string)LookupObjectById(250), (string)LookupObjectById(256));
@@ -202,16 +202,15 @@ namespace OskKeyboard
         }
 
         /// <summary>
-        /// Keys in CachedKeysByCode whose first button has its flag set get SendKey before the form
-        /// goes away, so they are not left held in the target application.
+        /// Keys in ToggleKeysByCode whose first button is held get SendKeyUp before the form goes
+        /// away, so they are not left held in the target application.
         /// </summary>
         protected override void OnClosing(CancelEventArgs e)
         {
-            foreach (var val in CachedKeysByCode)
+            foreach (var entry in ToggleKeysByCode)
             {
-                var value = val.Value;
-                if (IsFlagSet(value[0]))
-                    SendKey(val.Key);
+                if (IsKeyHeld(entry.Value[0]))
+                    SendKeyUp(entry.Key);
             }
 
             RaiseFormClosing(this, e);
@@ -223,7 +222,7 @@ namespace OskKeyboard
             HookListener = null;
         }
 
-        private void HandleUserActivity(object sender, EventArgs e)
+        private void HandleKeyClick(object sender, EventArgs e)
         {
             var key = sender as GradientButton;
 
@@ -232,43 +231,42 @@ namespace OskKeyboard
         }
 
         /// <summary>
-        /// Codes in CachedKeysByCode act as toggles: one click sends SendKeyCode and the next sends
-        /// SendKey, depending on the button's flag. Every other key gets both calls in one click.
+        /// Codes in ToggleKeysByCode act as toggles: one click sends SendKeyDown and the next sends
+        /// SendKeyUp, depending on whether the button is held. Every other key gets both calls in one
+        /// click.
         /// </summary>
         private void ProcessKeyPress(GradientButton key)
         {
-            short key0 = GetStateShort(key);
-            if (CachedKeysByCode.ContainsKey(key0))
+            short keyCode = GetKeyCode(key);
+            if (ToggleKeysByCode.ContainsKey(keyCode))
             {
-                bool isFlagSet = IsFlagSet(key);
-
-                if (!isFlagSet)
+                if (!IsKeyHeld(key))
                 {
-                    SendKeyCode(key0);
+                    SendKeyDown(keyCode);
                     return;
                 }
 
-                SendKey(key0);
+                SendKeyUp(keyCode);
                 return;
             }
 
-            SendKeyCode(key0);
+            SendKeyDown(keyCode);
             // Waits 10 ms between the two calls. This blocks the UI thread for that time.
             Thread.Sleep(10);
-            SendKey(key0);
+            SendKeyUp(keyCode);
         }
 
         /// <summary>
         /// Queues one INPUT record. Type 1 is INPUT_KEYBOARD, and the flags are left at zero, which
         /// SendInput treats as a key-down of VirtualKey.
         /// </summary>
-        private void SendKeyCode(short key0)
+        private void SendKeyDown(short keyCode)
         {
             InputEvent[] inputs;
 
             inputs = new InputEvent[1];
             inputs[0].Type = 1;
-            inputs[0].Keyboard.VirtualKey = key0;
+            inputs[0].Keyboard.VirtualKey = keyCode;
             inputs[0].Keyboard.ExtraInfo =
                 NativeMethods.GetMessageExtraInfo();
              // SendInput returns how many records it inserted, so any count below the array length

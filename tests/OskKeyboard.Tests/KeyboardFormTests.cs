@@ -27,7 +27,7 @@ namespace OskKeyboard.Tests
         }
 
         private static GradientButton Key(Form form, int code) =>
-            form.Controls.OfType<GradientButton>().Single(key => key.BorderWidth == code);
+            form.Controls.OfType<GradientButton>().Single(key => key.KeyCode == code);
 
         // PerformClick does nothing on a button that can't be selected, so the click is raised as
         // a mouse click raises it.
