@@ -43,8 +43,7 @@ namespace KeyboardModels {
             // was. Focused, and with it the focus rectangle, then depends on focus being set some
             // other way.
             SetStyle( ControlStyles.Selectable, false);
-            Font = new Font( ( string )LookupString( 2480 ), 9.75F, FontStyle.Bold, GraphicsUnit.Point,
-                             ( byte )0 );
+            Font = new Font( LookupString( 2480 ), 9.75F, FontStyle.Bold, GraphicsUnit.Point, 0 );
             Paint += PaintButton;
             isHighlighted = true;
             showFocusRectangle = false;
@@ -70,9 +69,7 @@ namespace KeyboardModels {
             get { return normalColor; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
-                bool e = ColorsDiffer( normalColor, value );
-
-                if( e == true ) {
+                if( ColorsDiffer( normalColor, value ) ) {
                     // This also overwrites the live top colour, so the change shows even while the
                     // pointer is over the button.
                     gradientTop = normalColor = value;
@@ -88,9 +85,7 @@ namespace KeyboardModels {
             get { return hoverColor; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
-                bool e = ColorsDiffer( hoverColor, value );
-
-                if( e == true ) {
+                if( ColorsDiffer( hoverColor, value ) ) {
                     gradientBottom = hoverColor = value;
 
                     InvalidateControl( this );
@@ -104,9 +99,7 @@ namespace KeyboardModels {
             get { return pressedColor; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
-                bool e = ColorsDiffer( pressedColor, value );
-
-                if( e == true ) {
+                if( ColorsDiffer( pressedColor, value ) ) {
                     pressedColor = value;
 
                     InvalidateControl( this );
@@ -120,11 +113,7 @@ namespace KeyboardModels {
             get { return disabledColor; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
-                bool e;
-
-                e = ColorsDiffer( disabledColor, value );
-
-                if( e == true ) {
+                if( ColorsDiffer( disabledColor, value ) ) {
                     disabledColor = value;
 
                     InvalidateControl( this );
@@ -138,11 +127,7 @@ namespace KeyboardModels {
             get { return checkedColor; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
-                bool e;
-
-                e = ColorsDiffer( checkedColor, value );
-
-                if( e == true ) {
+                if( ColorsDiffer( checkedColor, value ) ) {
                     checkedColor = value;
 
                     InvalidateControl( this );
@@ -156,9 +141,7 @@ namespace KeyboardModels {
             get { return focusColor; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
-                bool e = ColorsDiffer( focusColor, value );
-
-                if (e == true)
+                if( ColorsDiffer( focusColor, value ) )
                 {
                     focusColor = value;
 
@@ -173,9 +156,7 @@ namespace KeyboardModels {
             get { return accentColor; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
-                bool e = ColorsDiffer( accentColor, value );
-
-                if( e == true ) {
+                if( ColorsDiffer( accentColor, value ) ) {
                     // This also overwrites the live text and border colour, which otherwise
                     // follows hover state.
                     currentTextColor = accentColor = value;
@@ -191,9 +172,7 @@ namespace KeyboardModels {
             get { return borderColor; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
-                bool e = ColorsDiffer( borderColor, value );
-
-                if( e == true ) {
+                if( ColorsDiffer( borderColor, value ) ) {
                     borderColor = value;
 
                     InvalidateControl( this );
@@ -236,44 +215,40 @@ namespace KeyboardModels {
             get { return isChecked; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
-                CheckChangedEventArgs e;
-
                 // The redraw is requested before handlers run, and the event is raised on every
                 // assignment, even when the value does not change.
                 isChecked = value;
 
                 InvalidateControl( this );
 
-                e = new CheckChangedEventArgs( isChecked );
-
-                RaiseCheckChanged( this, e );
+                RaiseCheckChanged( this, new CheckChangedEventArgs( isChecked ) );
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void AddCheckChangedHandler( EventHandler<CheckChangedEventArgs> e ) {
-            Events.AddHandler( CheckChangedEventKey, e );
+        public void AddCheckChangedHandler( EventHandler<CheckChangedEventArgs> handler ) {
+            Events.AddHandler( CheckChangedEventKey, handler );
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void RemoveCheckChangedHandler( EventHandler<CheckChangedEventArgs> e ) {
-            Events.RemoveHandler( CheckChangedEventKey, e );
+        public void RemoveCheckChangedHandler( EventHandler<CheckChangedEventArgs> handler ) {
+            Events.RemoveHandler( CheckChangedEventKey, handler );
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void OnCheckChanged( CheckChangedEventArgs e ) {
-            EventHandler<CheckChangedEventArgs> e1;
+            EventHandler<CheckChangedEventArgs> handler;
 
             // The lookup is null when no handler has been added.
-            e1 = Events[CheckChangedEventKey] as EventHandler<CheckChangedEventArgs>;
+            handler = Events[CheckChangedEventKey] as EventHandler<CheckChangedEventArgs>;
 
-            if (e1 != null) {
-                e1( this, e );
+            if (handler != null) {
+                handler( this, e );
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void PaintButton( object e, PaintEventArgs m ) {
+        void PaintButton( object sender, PaintEventArgs e ) {
             Size size = ClientSize;
 
             // Stop before painting when the client area is 3px or less in either direction, since
@@ -281,7 +256,7 @@ namespace KeyboardModels {
             if( size.Width <= 3 || size.Height <= 3 )
                 return;
 
-            Graphics g = m.Graphics;
+            Graphics g = e.Graphics;
 
             // Anti-aliasing and ClearType text are switched on only while this is true.
             if( isHighlighted ) {
@@ -446,24 +421,24 @@ namespace KeyboardModels {
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void ApplyTextAlignment( StringFormat e ) {
-            string s1;
+        void ApplyTextAlignment( StringFormat format ) {
+            string alignment;
 
-            s1 = ( ( Enum )TextAlign ).ToString( ( string )LookupString( 2524 ) );
+            alignment = TextAlign.ToString( LookupString( 2524 ) );
 
-            if( s1.IndexOf( ( string )LookupString( 2530 ) ) >= 0 )
-                e.Alignment = StringAlignment.Far;
-            else if( s1.IndexOf( ( string )LookupString( 2544 ) ) >= 0 )
-                e.Alignment = StringAlignment.Center;
-            else if( s1.IndexOf( ( string )LookupString( 2560 ) ) >= 0 )
-                e.Alignment = StringAlignment.Near;
+            if( alignment.IndexOf( LookupString( 2530 ) ) >= 0 )
+                format.Alignment = StringAlignment.Far;
+            else if( alignment.IndexOf( LookupString( 2544 ) ) >= 0 )
+                format.Alignment = StringAlignment.Center;
+            else if( alignment.IndexOf( LookupString( 2560 ) ) >= 0 )
+                format.Alignment = StringAlignment.Near;
 
-            if( s1.IndexOf( ( string )LookupString( 2572 ) ) >= 0 )
-                e.LineAlignment = StringAlignment.Far;
-            else if( s1.IndexOf( ( string )LookupString( 2588 ) ) >= 0 )
-                e.LineAlignment = StringAlignment.Center;
-            else if( s1.IndexOf( ( string )LookupString( 2604 ) ) >= 0 )
-                e.LineAlignment = StringAlignment.Near;
+            if( alignment.IndexOf( LookupString( 2572 ) ) >= 0 )
+                format.LineAlignment = StringAlignment.Far;
+            else if( alignment.IndexOf( LookupString( 2588 ) ) >= 0 )
+                format.LineAlignment = StringAlignment.Center;
+            else if( alignment.IndexOf( LookupString( 2604 ) ) >= 0 )
+                format.LineAlignment = StringAlignment.Near;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -473,6 +448,6 @@ namespace KeyboardModels {
             CheckChangedEventKey = new object();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)] internal static object LookupString( int e ) { return LogResolver.ObjectLookup.Lin9sIMYni( e ); } [MethodImpl(MethodImplOptions.NoInlining)] internal static Color MakeColor( int e, int m, int o ) { return Color.FromArgb( e, m, o ); } [MethodImpl(MethodImplOptions.NoInlining)] internal static bool ColorsDiffer( Color e, Color m ) { return e != m; } [MethodImpl(MethodImplOptions.NoInlining)] internal static void InvalidateControl( object e ) => (( Control )e).Invalidate(); [MethodImpl(MethodImplOptions.NoInlining)] internal static void RaiseCheckChanged( object e, object m ) => (( GradientButton )e).OnCheckChanged( ( CheckChangedEventArgs )m );
+        [MethodImpl(MethodImplOptions.NoInlining)] internal static string LookupString( int id ) { return LogResolver.ObjectLookup.Lin9sIMYni( id ); } [MethodImpl(MethodImplOptions.NoInlining)] internal static Color MakeColor( int red, int green, int blue ) { return Color.FromArgb( red, green, blue ); } [MethodImpl(MethodImplOptions.NoInlining)] internal static bool ColorsDiffer( Color first, Color second ) { return first != second; } [MethodImpl(MethodImplOptions.NoInlining)] internal static void InvalidateControl( Control control ) => control.Invalidate(); [MethodImpl(MethodImplOptions.NoInlining)] internal static void RaiseCheckChanged( GradientButton button, CheckChangedEventArgs args ) => button.OnCheckChanged( args );
     }
 }
