@@ -232,8 +232,8 @@ namespace OskKeyboard
 
         /// <summary>
         /// Codes in ToggleKeysByCode act as toggles: one click sends SendKeyDown and the next sends
-        /// SendKeyUp, depending on whether the button is held. Every other key gets both calls in one
-        /// click.
+        /// SendKeyUp, depending on whether the button is held. Every other key gets both calls
+        /// in one click.
         /// </summary>
         private void ProcessKeyPress(GradientButton key)
         {
